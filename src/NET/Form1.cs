@@ -909,7 +909,7 @@ namespace ObveTro.NET {
       dockPaneStripToolWindowGradient1.InactiveTabGradient = tabGradient7;
       dockPaneStripSkin1.ToolWindowGradient = dockPaneStripToolWindowGradient1;
       dockPanelSkin1.DockPaneStripSkin = dockPaneStripSkin1;
-      this.dockPanel1.Skin = dockPanelSkin1;
+      this.dockPanel1.Theme = new PlainTheme(dockPanelSkin1);
       this.dockPanel1.TabIndex = 7;
       // 
       // Form1

@@ -257,8 +257,9 @@ namespace ObveTro.NET
 			return item;
 		}
 
-		public static void ExportedAs_Tasks (XmlNode node, XmlNode parent) {
+		public static XmlNode ExportedAs_Tasks (XmlNode node, XmlNode parent) {
 			Debug.WriteLine(";Ignoring Tasks Wrapper");
+			return parent;
 		}
 		public static XmlNode ExportedAs_Task (XmlNode node, XmlNode parent) {
 			return CreateTask(node, "titel", parent);

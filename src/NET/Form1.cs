@@ -355,9 +355,11 @@ namespace ObveTro.NET {
     }
     /// <summary>
     /// Writes the tree against the current model, then shows the written file in the Xml window.
+    /// The exports read the instance saved last.
     /// </summary>
     private void DoSaveInstance(String instance) {
       ObveTro.NET.Classes.Data.XmlModel.ToXml(instance, StructureForm.Instance.Model);
+      this.instance = instance;
       XmlForm.Instance.Show(dockPanel1);
       XmlForm.Instance.webBrowser1.Url = new Uri("file:///" + instance);
       DoUpdateMenus();

@@ -379,7 +379,7 @@ namespace ObveTro.NET {
          SimpleTreeNode<XmlCacheItem>  parentNode
          ) {
          // Stays -1 when no existing sibling comes before the new element in schema order, which
-         // sends the new node to the end of the child list.
+         // puts the new node first.
          int idx = -1;
          SimpleTreeNode<XmlCacheItem> newNode = null;
 
@@ -399,7 +399,7 @@ namespace ObveTro.NET {
                }
                idx = xmlnode.ChildIndex;
             }
-            if ( idx > parentNode.Children.Count || idx < 0 ) {
+            if ( idx > parentNode.Children.Count ) {
                newNode = parentNode.Children.Add( new XmlCacheItem( childNode.Value.name , new XmlAttributes( childNode.Value.attributes ) ) );
             }
             else {

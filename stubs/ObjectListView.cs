@@ -241,6 +241,15 @@ namespace BrightIdeasSoftware
             return new string(' ', depth * 4) + (canExpand ? (expanded ? "[-] " : "[+] ") : "    ");
         }
 
+        /// <summary>
+        /// A press on the list gives it the keyboard, which Mono leaves elsewhere.
+        /// </summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            Focus();
+        }
+
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
             if (!rebuilding)

@@ -2,6 +2,7 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml;
 using Ionic.Zip;
 using Microsoft.CSharp;
@@ -30,6 +31,19 @@ namespace ObveTro.Tests
             string instance = Path.Combine(App.Folder, "instance.xml");
             Data.XmlModel.ToXml(instance, App.Schema);
             return instance;
+        }
+
+        [Fact]
+        public void The_exports_are_handed_the_instance_saved_last()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(App.Folder, "modellen")).FullName;
+            string model = Path.Combine(folder, "Model.xsd");
+            File.Copy(App.Schema, model, true);
+            App.OpenModel(model);
+            string instance = Path.Combine(App.Folder, "instance.xml");
+            App.Run(() => typeof(Form1).GetMethod("DoSaveInstance", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(App.MainForm, new object[] { instance }));
+            Assert.True(File.Exists(instance));
+            Assert.Equal(instance, typeof(Form1).GetProperty("instance", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(App.MainForm));
         }
 
         [Fact]
@@ -71,7 +85,7 @@ namespace ObveTro.Tests
             string resources = Directory.CreateDirectory(Path.Combine(App.Folder, "resources")).FullName;
             CompilerParameters parameters = new CompilerParameters(new[] { "System.dll", Path.Combine(App.Folder, "ObveTro.exe") }, Path.Combine(App.Folder, "bbrunner.exe"));
             parameters.GenerateExecutable = true;
-            System.Reflection.Assembly program = typeof(Form1).Assembly;
+            Assembly program = typeof(Form1).Assembly;
             foreach (string name in program.GetManifestResourceNames().Where(n => n.StartsWith("ObveTro.Scripts.")))
             {
                 using (Stream source = program.GetManifestResourceStream(name))

@@ -29,6 +29,9 @@ namespace ObveTro.Tests
             Assert.Equal(new[] { "", "ZENREVEX", "ZENREVEX/Metadata", "ZENREVEX/Tasks", Task }.Concat(choice.Select(c => Task + "/" + c)).Select(App.P), Paths(Data.XsdModel));
             Assert.Equal(new[] { "", "ZENREVEX", "ZENREVEX/Tasks", Task }.Select(App.P), Paths(Data.XmlModel));
             Assert.Equal("false", App.Node("ZENREVEX").Value.attributes["metacourse"].value);
+
+            App.Run(() => Data.XsdModel.DumpTree());
+            Assert.Contains("      Task (1..∞)", App.LogLines());
         }
 
         [Fact]

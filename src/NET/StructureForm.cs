@@ -399,7 +399,7 @@ namespace ObveTro.NET {
                }
                idx = xmlnode.ChildIndex;
             }
-            if ( idx > parentNode.Children.Count ) {
+            if ( idx >= parentNode.Children.Count - 1 ) {
                newNode = parentNode.Children.Add( new XmlCacheItem( childNode.Value.name , new XmlAttributes( childNode.Value.attributes ) ) );
             }
             else {

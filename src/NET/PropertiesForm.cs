@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
+using System.Xml;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace ObveTro.NET
@@ -72,18 +74,25 @@ namespace ObveTro.NET
         }
 
         /// <summary>
-        /// One attribute's value, with the editor its schema type asks for.
+        /// One attribute's value, with the editor its schema type asks for. An int, bool or double
+        /// is edited as that type and a string list as one string a line; the value is stored as a
+        /// string in its XML form, a list joined with the culture's list separator.
         /// </summary>
         private class AttributeDescriptor : PropertyDescriptor
         {
+            private static readonly string ListSeparator = CultureInfo.CurrentCulture.TextInfo.ListSeparator;
             private readonly SimpleTreeNode<XmlCacheItem> node;
             private readonly XmlAttributeItem item;
+            private readonly Type type;
 
             public AttributeDescriptor(SimpleTreeNode<XmlCacheItem> node, string key, XmlAttributeItem item)
                 : base(key, new Attribute[] { new DescriptionAttribute(item.annotation) })
             {
                 this.node = node;
                 this.item = item;
+                type = Type.GetType(item.type);
+                if (type != typeof(int) && type != typeof(bool) && type != typeof(double))
+                    type = item.editor == XsdAttributeEditor.ArrayofString ? typeof(string[]) : typeof(string);
             }
 
             public override Type ComponentType
@@ -98,7 +107,7 @@ namespace ObveTro.NET
 
             public override Type PropertyType
             {
-                get { return typeof(string); }
+                get { return type; }
             }
 
             public override TypeConverter Converter
@@ -124,7 +133,15 @@ namespace ObveTro.NET
 
             public override object GetValue(object component)
             {
-                return item.value;
+                if (type == typeof(string[]))
+                    return item.value == "" ? new string[0] : item.value.Split(new[] { ListSeparator }, StringSplitOptions.None);
+                if (type == typeof(string) || item.value == "")
+                    return item.value;
+                if (type == typeof(int))
+                    return XmlConvert.ToInt32(item.value);
+                if (type == typeof(bool))
+                    return XmlConvert.ToBoolean(item.value);
+                return XmlConvert.ToDouble(item.value);
             }
 
             /// <summary>
@@ -132,7 +149,16 @@ namespace ObveTro.NET
             /// </summary>
             public override void SetValue(object component, object value)
             {
-                item.value = (string)value;
+                if (value is string[])
+                    item.value = string.Join(ListSeparator, (string[])value);
+                else if (value is int)
+                    item.value = XmlConvert.ToString((int)value);
+                else if (value is bool)
+                    item.value = XmlConvert.ToString((bool)value);
+                else if (value is double)
+                    item.value = XmlConvert.ToString((double)value);
+                else
+                    item.value = (string)value;
                 StructureForm.Structure.RefreshObject(node);
                 OnValueChanged(component, EventArgs.Empty);
             }

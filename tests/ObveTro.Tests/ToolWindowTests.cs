@@ -2,8 +2,10 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Diagnostics;
 using System.Drawing.Design;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Ionic.Zip;
@@ -44,6 +46,38 @@ namespace ObveTro.Tests
 
             App.Run(() => PropertiesForm.Instance.RemoveEditor());
             Assert.Null(Grid().SelectedObject);
+        }
+
+        [Fact]
+        public void The_properties_window_refuses_a_value_its_schema_type_does_not_take_and_stores_the_rest_in_xml_form()
+        {
+            App.Run(() => StructureForm.Instance.Model = App.Schema);
+            SimpleTreeNode<XmlCacheItem> list = App.Add(App.Node("ZENREVEX/Tasks/Task"), "ZENREVEX/Tasks/Task/List");
+
+            Assert.Contains("twee", Edit(list, "indent", "twee"));
+            Assert.Equal("0", list.Value.attributes["indent"].value);
+            Edit(list, "leerdoel", new[] { "Doel een", "Doel twee" });
+            Assert.Equal("Doel een" + CultureInfo.CurrentCulture.TextInfo.ListSeparator + "Doel twee", list.Value.attributes["leerdoel"].value);
+            Edit(App.Node("ZENREVEX"), "metacourse", "True");
+            Assert.Equal("true", App.Node("ZENREVEX").Value.attributes["metacourse"].value);
+        }
+
+        /// <summary>
+        /// Selects the node's row in the Structure window, which hands it to the Properties window,
+        /// and gives one grid entry a value as the grid does with what the user typed or picked. Gives
+        /// the grid's message when it refuses the value.
+        /// </summary>
+        private static string Edit(SimpleTreeNode<XmlCacheItem> node, string attribute, object value)
+        {
+            object[] arguments = { value, null };
+            App.Run(() =>
+            {
+                App.Select(StructureForm.Structure, node);
+                GridItem entry = Grid().SelectedGridItem.Parent.GridItems[attribute];
+                MethodInfo setValue = entry.GetType().GetMethod("SetValue", new[] { typeof(object), typeof(string).MakeByRefType() });
+                setValue.Invoke(entry, arguments);
+            });
+            return (string)arguments[1];
         }
 
         private static PropertyGrid Grid()

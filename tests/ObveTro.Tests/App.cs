@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using ObveTro.Classes;
 using ObveTro.NET;
 using ObveTro.NET.Classes;
@@ -45,6 +46,7 @@ namespace ObveTro.Tests
 
         private static Form1 Start()
         {
+            KeepRecentFiles();
             Environment.CurrentDirectory = Folder;
             Form1 form = null;
             ManualResetEvent shown = new ManualResetEvent(false);
@@ -60,6 +62,33 @@ namespace ObveTro.Tests
             thread.Start();
             shown.WaitOne();
             return form;
+        }
+
+        /// <summary>
+        /// The tests open models through the main form, which lists them in the user's recent
+        /// files. The list is kept as the run found it and put back when the runner unloads the
+        /// tests' own AppDomain at the end of the run.
+        /// </summary>
+        private static void KeepRecentFiles()
+        {
+            const string mru = "SOFTWARE\\Northwind Academy\\ObveTro\\MRU";
+            Dictionary<string, object> values = null;
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(mru))
+            {
+                if (key != null)
+                    values = key.GetValueNames().ToDictionary(name => name, name => key.GetValue(name));
+            }
+            AppDomain.CurrentDomain.DomainUnload += delegate
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(mru, false);
+                if (values == null)
+                    return;
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(mru))
+                {
+                    foreach (KeyValuePair<string, object> value in values)
+                        key.SetValue(value.Key, value.Value);
+                }
+            };
         }
 
         /// <summary>

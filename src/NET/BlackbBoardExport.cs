@@ -27,7 +27,9 @@ namespace ObveTro.NET
 			// A missing resource returns null rather than throwing.
 			if (asm != null && asm.GetManifestResourceInfo(Resource) != null) {
 				Debug.Print("Loading: '{0}' from '{1}'", Resource, Assembly);
-				return new StreamReader(asm.GetManifestResourceStream(Resource)).ReadToEnd();
+				using (StreamReader reader = new StreamReader(asm.GetManifestResourceStream(Resource))) {
+					return reader.ReadToEnd();
+				}
 			} else {
 				Debug.Print("Resource '{0}' not found in '{1}'", Resource, Assembly);
 				return null;
@@ -141,10 +143,13 @@ namespace ObveTro.NET
 		private static void Recurse (XmlNode root, XmlNode parent) {
 			Debug.Print(";Recursing Children of {0} <{1}>", root.NodeType.ToString(), root.Name);
 			Debug.Indent();
-			// Every child must be an element, because comment, text and processing-instruction
-			// nodes have null Attributes and fail the lookups below. Whitespace between elements
-			// is not loaded, since doc keeps PreserveWhitespace false.
+			// Only elements are exported: comment, text and processing-instruction nodes have
+			// null Attributes and are skipped. Whitespace between elements is not loaded, since
+			// doc keeps PreserveWhitespace false.
 			foreach (XmlNode node in root.ChildNodes) {
+				if (node.NodeType != XmlNodeType.Element) {
+					continue;
+				}
 				XmlNode current = null;
 
 				if (!HasAttribute(node, "ExportedAs")) {
@@ -268,7 +273,7 @@ namespace ObveTro.NET
 		}
 		public static void ExportedAs_TextResource (XmlNode node, XmlNode parent) {
 			int i = Int32.Parse(SafeGetAttribute(node, "indent", "0"));
-			CreateTitleTextResource(node.Name, "titel", "tekst", i, parent);
+			CreateTitleTextResource(node.Name, SafeGetAttribute(node, "titel", node.Name), SafeGetAttribute(node, "tekst", ""), i, parent);
 		}
 		public static void ExportedAs_Text (XmlNode node, XmlNode parent) {
 			CreateTitleTextNode(node, "titel", "tekst", parent);

@@ -125,7 +125,7 @@ namespace ObveTro.NET {
         script.DebugBuild = true;
         script.Additional = new string[] { "Ionic.Zip" };
         string content = (string)script.Execute(new object[] { instance });
-        XmlForm.Instance.webBrowser1.Url = new Uri("file:///" + Path.Combine(Path.GetDirectoryName(StructureForm.Instance.Model), "imsmanifest.xml"));
+        XmlForm.Instance.webBrowser1.Url = new Uri("file:///" + Path.Combine(Path.GetDirectoryName(instance), "imsmanifest.xml"));
         ArchiveForm.Instance.Content = content;
       }
     }
@@ -155,7 +155,7 @@ namespace ObveTro.NET {
         script.DebugBuild = true;
         script.Additional = new string[] { "Ionic.Zip" };
         string content = (string)script.Execute(new object[] { instance }, true);
-        XmlForm.Instance.webBrowser1.Url = new Uri("file:///" + Path.Combine(Path.GetDirectoryName(StructureForm.Instance.Model), "moodle.xml"));
+        XmlForm.Instance.webBrowser1.Url = new Uri("file:///" + Path.Combine(Path.GetDirectoryName(instance), "moodle.xml"));
         ArchiveForm.Instance.Content = content;
       }
     }

@@ -81,7 +81,7 @@ namespace ObveTro.NET
 			CreateMoodleHeader();
 			Recurse(doc.DocumentElement);
 			CreateMoodleFooter();
-			XmlTextWriter MoodleXml = new XmlTextWriter("moodle.xml", System.Text.Encoding.UTF8);
+			XmlTextWriter MoodleXml = new XmlTextWriter(Path.Combine(BaseDirectory, "moodle.xml"), System.Text.Encoding.UTF8);
 			MoodleXml.Formatting = Formatting.Indented;
 			MoodleXml.WriteProcessingInstruction("xml", "version=\"1.0\" encoding=\"UTF-8\"");
 			xml.Save(MoodleXml);
@@ -115,6 +115,12 @@ namespace ObveTro.NET
 			Debug.Indent();
 			foreach (XmlNode child in root.ChildNodes)
 			{
+				// Comments, text and other nodes that are not elements have no attributes and are
+				// not exported.
+				if (child.NodeType != XmlNodeType.Element)
+				{
+					continue;
+				}
 				string methodname = "ExportedAs_" + SafeGetAttribute(child, "ExportedAs", child.Name);
 				MethodInfo dynMethod = typeof(MoodleExport).GetMethod(methodname);
 				if (dynMethod != null)
@@ -214,7 +220,7 @@ namespace ObveTro.NET
 		public static void ExportedAs_TextResource(XmlNode node)
 		{
 			int indent = int.Parse(SafeGetAttribute(node, "indent", "0"));
-			CreateTitleTextResource(node.Name, "titel", "tekst", indent);
+			CreateTitleTextResource(node.Name, SafeGetAttribute(node, "titel", node.Name), SafeGetAttribute(node, "tekst", ""), indent);
 		}
 		
 		public static void ExportedAs_Text(XmlNode node)

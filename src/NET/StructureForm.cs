@@ -137,6 +137,14 @@ namespace ObveTro.NET {
                      }
                   }
                }
+               // Only the children that stand in a choice count against the choice's maxOccurs.
+               int chosen = 0;
+               foreach ( SimpleTreeNode<XmlCacheItem> xmlnode in xtn.Children ) {
+                  SimpleTreeNode<XsdCacheItem> xsdnode = Classes.Data.XsdModel.NodeByPath( xmlnode.Path );
+                  if ( xsdnode != null && xsdnode.Value.ischoice ) {
+                     chosen++;
+                  }
+               }
 
                // Every schema node is checked. Only direct schema children of the selected node's
                // path become add candidates, and p is how many instances of each already exist
@@ -160,11 +168,12 @@ namespace ObveTro.NET {
                            if ((string)item.Tag == childNode.Path)
                            {
                               bool visible = true ;
-                              // For a choice member the limit is the number of children already
-                              // present under the selection compared with the choice's maxOccurs,
-                              // and this limit is applied whatever the element's own count is.
+                              // For a choice member the limit is the number of choice members
+                              // already present under the selection compared with the choice's
+                              // maxOccurs, and this limit is applied whatever the element's own
+                              // count is.
                               if ( childNode.Value.ischoice ) {
-                                 visible = xtn.Children.Count < childNode.Value.maxchoice ;
+                                 visible = chosen < childNode.Value.maxchoice ;
                               }
                               if (visible) {
                                  addToolStripMenuItem.Enabled = true;
@@ -192,7 +201,7 @@ namespace ObveTro.NET {
                                  {
                                     bool visible = true ;
                                     if ( childNode.Value.ischoice ) {
-                                       visible = xtn.Children.Count < childNode.Value.maxchoice ;
+                                       visible = chosen < childNode.Value.maxchoice ;
                                     }
                                     if (visible) {
                                        addToolStripMenuItem.Enabled = true;
@@ -413,12 +422,15 @@ namespace ObveTro.NET {
             newNode = Classes.Data.XmlModel.Root;
          }
          // The count of mandatory copies comes from each schema child's min, so a child with min 0
-         // is not created and one with min 2 is created twice.
+         // is not created and one with min 2 is created twice. Of a choice only the first member
+         // with a min is created, since the choice takes one of its members.
+         bool chosen = false;
          foreach ( SimpleTreeNode<XsdCacheItem> xsdnode in childNode.Children ) {
-            if ( xsdnode.IsChildOf( childNode.Path ) ) {
+            if ( xsdnode.IsChildOf( childNode.Path ) && ! ( chosen && xsdnode.Value.ischoice ) ) {
                for ( int i = 0 ; i < xsdnode.Value.min ; i++ ) {
                   DoAddXmlModelNodes( xsdnode , newNode );
                }
+               chosen |= xsdnode.Value.ischoice && xsdnode.Value.min > 0 ;
             }
          }
       }
@@ -525,13 +537,15 @@ namespace ObveTro.NET {
                            Debug.Print("Error: Unsupported Type '{0}' in '{1} ({2})'",attribute.SchemaTypeName.Name,element.Name,attribute.Name);
                         }
                         else if ( attribute.SchemaType.Content is XmlSchemaSimpleTypeRestriction ) {
-                           datatype = "ObveTro.NET.XmlCacheItem";
-                           editor = XsdAttributeEditor.Enumeration ;
                            foreach ( XmlSchemaObject xscenum in (  ( XmlSchemaSimpleTypeRestriction ) ( object ) attribute.SchemaType.Content ).Facets) {
-                              // Every facet is cast to an enumeration facet, so a restriction is
-                              // expected to hold only enumeration facets.
-                              XmlSchemaEnumerationFacet enumeratie = ( XmlSchemaEnumerationFacet ) ( object ) xscenum ;
-                              picklist.Add( enumeratie.Value );
+                              // Only enumeration facets make a pick list; a restriction by length,
+                              // pattern or another facet alone stays a plain string.
+                              XmlSchemaEnumerationFacet enumeratie = xscenum as XmlSchemaEnumerationFacet ;
+                              if ( enumeratie != null ) {
+                                 datatype = "ObveTro.NET.XmlCacheItem";
+                                 editor = XsdAttributeEditor.Enumeration ;
+                                 picklist.Add( enumeratie.Value );
+                              }
                            }
                         }
                         break ;
@@ -574,8 +588,8 @@ namespace ObveTro.NET {
                   xpath = path + Path.DirectorySeparatorChar + element.Name;
                }
                // For a member of a choice, the choice's maxOccurs is stored with it. The add menu
-               // uses that value to limit the total number of children. Non-choice elements store
-               // 0.
+               // uses that value to limit the number of choice members under a node. Non-choice
+               // elements store 0.
                XsdCacheItem item = new XsdCacheItem( element.Name , element.MinOccurs , element.MaxOccurs , element.GetHashCode() , element.Parent is XmlSchemaChoice ? ( ( XmlSchemaChoice ) ( object ) element.Parent ).MaxOccurs : 0 , attributes );
                SimpleTreeNode<XsdCacheItem> me = null;
 
@@ -736,7 +750,10 @@ namespace ObveTro.NET {
          XmlReaderSettings settings = new XmlReaderSettings();
          // External resolution is turned off on the schema reader, so includes and imports are not
          // fetched while loading.
-         XmlSchema xsd = settings.Schemas.Add( path , new XmlTextReader( Model ) { XmlResolver = null } );
+         XmlSchema xsd;
+         using ( XmlTextReader reader = new XmlTextReader( Model ) { XmlResolver = null } ) {
+            xsd = settings.Schemas.Add( path , reader );
+         }
          settings.ValidationType = ValidationType.Schema;
          settings.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler( OnValidationCallback );
          // The traversal needs compiled schema information such as ElementSchemaType and

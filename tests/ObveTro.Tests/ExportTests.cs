@@ -1,3 +1,4 @@
+using System;
 using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.IO;
@@ -27,9 +28,14 @@ namespace ObveTro.Tests
             SimpleTreeNode<XmlCacheItem> text = App.Add(task, "ZENREVEX/Tasks/Task/Text");
             text.Value.attributes["titel"].value = "Inleiding";
             text.Value.attributes["tekst"].value = "<b>Welkom</b> & succes";
+            SimpleTreeNode<XmlCacheItem> resource = App.Add(task, "ZENREVEX/Tasks/Task/TextResource");
+            resource.Value.attributes["titel"].value = "Leeswijzer";
+            resource.Value.attributes["tekst"].value = "Lees hoofdstuk 1";
             App.Add(App.Node("ZENREVEX/Tasks"), "ZENREVEX/Tasks/Task").Value.attributes["titel"].value = "Taak twee";
             string instance = Path.Combine(App.Folder, "instance.xml");
             Data.XmlModel.ToXml(instance, App.Schema);
+            // An instance written by hand may hold comments, which the exports pass over.
+            File.WriteAllText(instance, File.ReadAllText(instance).Replace("<Tasks>", "<Tasks><!-- week 1 -->"));
             return instance;
         }
 
@@ -50,6 +56,19 @@ namespace ObveTro.Tests
         public void The_moodle_script_gives_a_backup_with_the_course_title_and_a_section_per_task()
         {
             string instance = SaveInstance();
+            // Started in another folder, the export packs the moodle.xml it has just written.
+            File.Delete(Path.Combine(App.Folder, "moodle.xml"));
+            Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(App.Folder, "elders")).FullName;
+            try
+            {
+                App.Run(() => MoodleExport.Execute(instance));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = App.Folder;
+            }
+            Assert.True(File.Exists(Path.Combine(App.Folder, "moodle.xml")));
+
             string archive = null;
             App.Run(() =>
             {
@@ -69,6 +88,7 @@ namespace ObveTro.Tests
             Assert.Equal(new[] { "0", "1", "2" }, moodle.SelectNodes("//SECTION/NUMBER").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Equal("<H2>Taak twee</H2>", moodle.SelectSingleNode("//SECTION[NUMBER='2']/SUMMARY").InnerText);
             Assert.Contains("Welkom", moodle.SelectSingleNode("//MOD[NAME='Inleiding']/CONTENT").InnerText);
+            Assert.Equal("Lees hoofdstuk 1", moodle.SelectSingleNode("//MOD[NAME='TextResource']/ALLTEXT").InnerText);
         }
 
         /// <summary>
@@ -115,7 +135,7 @@ namespace ObveTro.Tests
             XmlDocument manifest = new XmlDocument();
             manifest.Load(Path.Combine(App.Folder, "imsmanifest.xml"));
             string[] titles = manifest.SelectNodes("//item/title").Cast<XmlNode>().Select(t => t.InnerText.Trim()).ToArray();
-            Assert.Equal(new[] { "COURSE_DEFAULT.Announcements.APPLICATION.label", "Cursus Ontwerpen", "Taak een", "Inleiding", "Taak twee" }, titles);
+            Assert.Equal(new[] { "COURSE_DEFAULT.Announcements.APPLICATION.label", "Cursus Ontwerpen", "Taak een", "Inleiding", "Leeswijzer", "Taak twee" }, titles);
             string[] dats = Directory.GetFiles(App.Folder, "res*.dat").OrderBy(f => f).ToArray();
             Assert.Equal(titles.Length, dats.Length);
             for (int i = 1; i < dats.Length; i++)
@@ -127,6 +147,8 @@ namespace ObveTro.Tests
             XmlDocument body = new XmlDocument();
             body.Load(dats[3]);
             Assert.Equal("<b>Welkom</b> & succes", body.SelectSingleNode("//TEXT").InnerText);
+            body.Load(dats[4]);
+            Assert.Equal("Lees hoofdstuk 1", body.SelectSingleNode("//TEXT").InnerText);
             using (ZipFile zip = ZipFile.Read(Path.Combine(App.Folder, "bb_export.zip")))
                 Assert.Equal(dats.Length + 3, zip.Count);
         }

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -28,6 +30,56 @@ namespace ObveTro.Tests
             App.Add(App.Node("ZENREVEX"), "ZENREVEX/Metadata");
             rows = App.Rows(StructureForm.Structure);
             Assert.Equal(new[] { "[Metadata]", "Metadata", "0..1", "[x]" }, rows[1]);
+        }
+
+        private const string Keuze = @"<xs:schema xmlns:xs=""http://www.w3.org/2001/XMLSchema"" targetNamespace=""pimv2"">
+  <xs:element name=""Cursus""><xs:complexType>
+    <xs:sequence>
+      <xs:element name=""Intro""><xs:complexType><xs:choice>
+        <xs:element name=""Kort"" type=""xs:string""/><xs:element name=""Lang"" type=""xs:string""/>
+      </xs:choice></xs:complexType></xs:element>
+      <xs:choice minOccurs=""0"">
+        <xs:element name=""Toets"" type=""xs:string"" minOccurs=""0""/><xs:element name=""Opdracht"" type=""xs:string"" minOccurs=""0""/>
+      </xs:choice>
+    </xs:sequence>
+    <xs:attribute name=""code""><xs:simpleType><xs:restriction base=""xs:string""><xs:maxLength value=""8""/></xs:restriction></xs:simpleType></xs:attribute>
+  </xs:complexType></xs:element>
+</xs:schema>";
+
+        [Fact]
+        public void A_choice_gets_one_member_and_the_add_menu_offers_its_members_until_the_choice_is_full()
+        {
+            string model = Path.Combine(App.Folder, "keuze.xsd");
+            File.WriteAllText(model, Keuze);
+            App.Run(() => StructureForm.Instance.Model = model);
+            Assert.Equal(new[] { "", "Cursus", "Cursus/Intro", "Cursus/Intro/Kort" }.Select(App.P), Data.XmlModel.Select(n => n.Path));
+            // A restriction without enumerations is typed in, not picked.
+            Assert.Equal(XsdAttributeEditor.Auto, App.Node("Cursus").Value.attributes["code"].editor);
+
+            Assert.Equal(new[] { "Toets", "Opdracht" }, AddMenu(App.Node("Cursus")));
+            Assert.Empty(AddMenu(App.Node("Cursus/Intro")));
+            App.Add(App.Node("Cursus"), "Cursus/Toets");
+            Assert.Empty(AddMenu(App.Node("Cursus")));
+        }
+
+        /// <summary>
+        /// Opens the Structure window's context menu on the node's row and gives the Add entries offered.
+        /// </summary>
+        private static string[] AddMenu(SimpleTreeNode<XmlCacheItem> node)
+        {
+            string[] offered = null;
+            App.Run(() =>
+            {
+                App.Select(StructureForm.Structure, node);
+                ContextMenuStrip menu = StructureForm.Structure.ContextMenuStrip;
+                const int WM_CONTEXTMENU = 0x007B;
+                object[] message = { Message.Create(StructureForm.Structure.Handle, WM_CONTEXTMENU, StructureForm.Structure.Handle, IntPtr.Zero) };
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(StructureForm.Structure, message);
+                ToolStripMenuItem add = (ToolStripMenuItem)menu.Items[0];
+                offered = add.DropDownItems.Cast<ToolStripItem>().Where(i => add.Enabled && i.Available).Select(i => i.Text).ToArray();
+                menu.Close();
+            });
+            return offered;
         }
 
         [Fact]

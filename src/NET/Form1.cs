@@ -74,7 +74,7 @@ namespace ObveTro.NET {
       StructureForm.Instance.Model = Path.Combine(Application.StartupPath, "4cid_v11.xsd");
       DoOpenModel(StructureForm.Instance.Model);
       DoSaveInstance(Path.Combine(Application.StartupPath, "instance.xml"));
-      string content = BlackbBoardExport.Execute(instance);
+      string content = BlackboardExport.Execute(instance);
       XmlForm.Instance.webBrowser1.Url = new Uri("file:///" + Path.Combine(Path.GetDirectoryName(StructureForm.Instance.Model), "imsmanifest.xml"));
       ArchiveForm.Instance.Content = content;
     }
@@ -203,7 +203,7 @@ namespace ObveTro.NET {
     private void testExportToolStripMenuItem_Click(object sender, EventArgs e) {
       using(ScriptHelper script = new ScriptHelper()) {
         XmlForm.Instance.Blank();
-        string content = BlackbBoardExport.Execute(instance);
+        string content = BlackboardExport.Execute(instance);
         XmlForm.Instance.webBrowser1.Url = new Uri("file:///" + Path.Combine(Path.GetDirectoryName(StructureForm.Instance.Model), "imsmanifest.xml"));
         ArchiveForm.Instance.Content = content;
       }

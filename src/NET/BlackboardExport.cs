@@ -16,7 +16,7 @@ namespace ObveTro.NET
 	/// <summary>
 	/// All state is static and rebuilt on each run, so only one export can run at a time.
 	/// </summary>
-	class BlackbBoardExport
+	class BlackboardExport
 	{
 		private static string LoadResource(string Resource) {
 			// Under the Visual Studio hosting process the running file name contains .vshost.
@@ -162,7 +162,7 @@ namespace ObveTro.NET
 				// GetMethod with only a name finds public methods only, so every handler must be
 				// public static. It throws AmbiguousMatchException when two public methods share a
 				// name, so handlers must not be overloaded.
-				MethodInfo mi = typeof(BlackbBoardExport).GetMethod(methodname);
+				MethodInfo mi = typeof(BlackboardExport).GetMethod(methodname);
 
 				if (mi != null) {
 					if (SafeGetAttribute(node, "ExportedAs", node.Name) == node.Name) {
@@ -176,7 +176,7 @@ namespace ObveTro.NET
 					current = (XmlNode)mi.Invoke(null, new object[] { node, parent });
 				} else {
 					Debug.Print("Warning: {0}() is missing for <{1}>", methodname, node.Name);
-					mi = typeof(BlackbBoardExport).GetMethod("ExportedAs_Fallback");
+					mi = typeof(BlackboardExport).GetMethod("ExportedAs_Fallback");
 					if (mi != null) {
 						Debug.Print("Warning: calling ExportedAs_Fallback() for <{1}>", methodname, node.Name);
 						current = (XmlNode)mi.Invoke(null, new object[] { node, parent });

@@ -299,9 +299,7 @@ namespace ObveTro.NET
 			// The 1970 date has Kind Unspecified, and subtraction ignores Kind, which is why dt is
 			// converted to UTC first. Example: 1970-01-02 00:00 UTC gives 86400. Fractions of a
 			// second are dropped.
-			var span = (dt.ToUniversalTime() - new DateTime(1970, 1, 1));
-			var epoch = (long)span.TotalSeconds;
-			return epoch;
+			return (long)(dt.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalSeconds;
 		}
 
 		private static string BoolToString(bool b)
@@ -430,8 +428,8 @@ namespace ObveTro.NET
 			resource.Attributes.Append(att);
 
 			// Resource contents
-			string parentregex = parent.Attributes.GetNamedItem("bb:identifierref").Value;
-			string parentidRefId = bbids[parentregex];
+			string parentidref = parent.Attributes.GetNamedItem("bb:identifierref").Value;
+			string parentidRefId = bbids[parentidref];
 			Debug.WriteLine(string.Format("{0}={1}", res, bbidentifier));
 			bbids.Add(res, bbidentifier.ToString());
 			// Template slots: {0} is this item's id, {1} the title, {2} the body and {3} the
@@ -547,8 +545,8 @@ namespace ObveTro.NET
 			resource.Attributes.Append(att);
 
 			// Resource contents
-			string parentregex = parent.Attributes.GetNamedItem("bb:identifierref").Value;
-			string parentidRefId = bbids[parentregex];
+			string parentidref = parent.Attributes.GetNamedItem("bb:identifierref").Value;
+			string parentidRefId = bbids[parentidref];
 			Debug.WriteLine(string.Format("{0}={1}", res, bbidentifier));
 			bbids.Add(res, bbidentifier.ToString());
 			// Same slot order as the text template, with an empty body.
@@ -596,8 +594,8 @@ namespace ObveTro.NET
 			resource.Attributes.Append(att);
 
 			// Resource contents
-			string parentregex = parent.Attributes.GetNamedItem("bb:identifierref").Value;
-			string parentidRefId = bbids[parentregex];
+			string parentidref = parent.Attributes.GetNamedItem("bb:identifierref").Value;
+			string parentidRefId = bbids[parentidref];
 			Debug.WriteLine(string.Format("{0}={1}", res, bbidentifier));
 			bbids.Add(res, bbidentifier.ToString());
 			string theoutput = string.Format(res_text, "_" + (bbidentifier++), title, text, "_" + parentidRefId);

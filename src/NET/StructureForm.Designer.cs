@@ -30,7 +30,7 @@ namespace ObveTro.NET {
             this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripSeparator();
             this.omhoogToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.omlaagToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.aafToolStripMenuItem = new System.Windows.Forms.ToolStripSeparator();
+            this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripSeparator();
             this.cancelToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.treeListView1 = new BrightIdeasSoftware.TreeListView();
             this.olvColumn1 = ((BrightIdeasSoftware.OLVColumn)(new BrightIdeasSoftware.OLVColumn()));
@@ -43,7 +43,7 @@ namespace ObveTro.NET {
             // 
             // contextMenuStrip1
             // 
-            this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.addToolStripMenuItem, this.remToolStripMenuItem, this.toolStripMenuItem1, this.omhoogToolStripMenuItem, this.omlaagToolStripMenuItem, this.aafToolStripMenuItem, this.cancelToolStripMenuItem });
+            this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.addToolStripMenuItem, this.remToolStripMenuItem, this.toolStripMenuItem1, this.omhoogToolStripMenuItem, this.omlaagToolStripMenuItem, this.toolStripMenuItem2, this.cancelToolStripMenuItem });
             this.contextMenuStrip1.Name = "contextMenuStrip1";
             this.contextMenuStrip1.Size = new System.Drawing.Size(126, 126);
             this.contextMenuStrip1.Opening += new System.ComponentModel.CancelEventHandler(this.contextMenuStrip1_Opening);
@@ -80,10 +80,10 @@ namespace ObveTro.NET {
             this.omlaagToolStripMenuItem.Text = "Omlaag";
             this.omlaagToolStripMenuItem.Click += new System.EventHandler(this.omlaagToolStripMenuItem_Click);
             // 
-            // aafToolStripMenuItem
+            // toolStripMenuItem2
             // 
-            this.aafToolStripMenuItem.Name = "aafToolStripMenuItem";
-            this.aafToolStripMenuItem.Size = new System.Drawing.Size(122, 6);
+            this.toolStripMenuItem2.Name = "toolStripMenuItem2";
+            this.toolStripMenuItem2.Size = new System.Drawing.Size(122, 6);
             // 
             // cancelToolStripMenuItem
             // 

@@ -29,7 +29,7 @@ namespace ObveTro.NET {
       private BrightIdeasSoftware.OLVColumn olvColumn4;
       private ToolStripMenuItem omhoogToolStripMenuItem;
       private ToolStripMenuItem omlaagToolStripMenuItem;
-      private ToolStripSeparator aafToolStripMenuItem;
+      private ToolStripSeparator toolStripMenuItem2;
 
       /// <summary>
       /// The form is a singleton. HideOnClose keeps the single instance alive when the user closes
@@ -114,8 +114,8 @@ namespace ObveTro.NET {
          // The menu is only filled in when it opens over the tree; any other source control leaves
          // the item states as they were.
          if ( typeof( BrightIdeasSoftware.TreeListView ).IsInstanceOfType( ( ( ContextMenuStrip ) sender ).SourceControl ) ) {
-            BrightIdeasSoftware.TreeListView sourceControl = ( BrightIdeasSoftware.TreeListView ) ( object ) ( ( ContextMenuStrip ) sender ).SourceControl;
-            SimpleTreeNode<XmlCacheItem>     xtn = ( SimpleTreeNode<XmlCacheItem> ) ( object ) sourceControl.GetSelectedObject();
+            BrightIdeasSoftware.TreeListView sourceControl = ( BrightIdeasSoftware.TreeListView ) ( ( ContextMenuStrip ) sender ).SourceControl;
+            SimpleTreeNode<XmlCacheItem>     xtn = ( SimpleTreeNode<XmlCacheItem> ) sourceControl.GetSelectedObject();
             if ( xtn != null ) {
                Debug.WriteLine( "+" + xtn.Path , "Trace" );
                string path = xtn.Path;
@@ -123,8 +123,7 @@ namespace ObveTro.NET {
                // for schema children of the selected node that may still be added, and Add is
                // enabled once at least one is shown.
                addToolStripMenuItem.Enabled = false;
-               foreach ( object itemA in addToolStripMenuItem.DropDownItems) {
-                  ToolStripItem   item = ( ToolStripItem ) itemA;
+               foreach ( ToolStripItem item in addToolStripMenuItem.DropDownItems) {
                   item.Visible = false ;
                }
                // n counts the siblings, the selected node included, that share its schema path.
@@ -162,9 +161,8 @@ namespace ObveTro.NET {
                      }
                      if (p == 0)
                      {
-                        foreach (object itemA in addToolStripMenuItem.DropDownItems)
+                        foreach (ToolStripItem item in addToolStripMenuItem.DropDownItems)
                         {
-                           ToolStripItem item = (ToolStripItem)itemA;
                            if ((string)item.Tag == childNode.Path)
                            {
                               bool visible = true ;
@@ -194,9 +192,8 @@ namespace ObveTro.NET {
                            // so they stay addable.
                            if (found.max > p)
                            {
-                              foreach (object itemA in addToolStripMenuItem.DropDownItems)
+                              foreach (ToolStripItem item in addToolStripMenuItem.DropDownItems)
                               {
-                                 ToolStripItem item = (ToolStripItem)itemA;
                                  if ((string)item.Tag == childNode.Path)
                                  {
                                     bool visible = true ;
@@ -239,10 +236,10 @@ namespace ObveTro.NET {
                // Remove is offered only while more instances exist than the schema minimum
                // requires, so mandatory elements cannot be removed. For min 1 and two instances,
                // one may still be removed.
-               XsdCacheItem mein = Classes.Data.XsdModel.NodeByPath(path).Value;
-               if (mein != null)
+               XsdCacheItem selected = Classes.Data.XsdModel.NodeByPath(path).Value;
+               if (selected != null)
                {
-                  remToolStripMenuItem.Enabled = mein.min < n;
+                  remToolStripMenuItem.Enabled = selected.min < n;
                }
                else
                {
@@ -263,7 +260,7 @@ namespace ObveTro.NET {
           object sender ,
           EventArgs e
           ) {
-         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) ( object ) Structure.SelectedObject;
+         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) Structure.SelectedObject;
          if ( xtn != null ) {
             DoDeleteTreeNodes( xtn );
          }
@@ -273,7 +270,7 @@ namespace ObveTro.NET {
           object sender ,
           EventArgs e
           ) {
-         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) ( object ) ( ( BrightIdeasSoftware.TreeListView ) sender ).GetSelectedObject();
+         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) ( ( BrightIdeasSoftware.TreeListView ) sender ).GetSelectedObject();
          if ( xtn != null ) {
             Console.WriteLine("Selected {0}", xtn.Path);
             PropertiesForm.Instance.CreateEditor( xtn );
@@ -303,7 +300,7 @@ namespace ObveTro.NET {
           BrightIdeasSoftware.CellEditEventArgs e
           ) {
          if ( e.Column.Index == 0 && e.RowObject is SimpleTreeNode<XmlCacheItem> ) {
-            SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) ( object ) e.RowObject;
+            SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) e.RowObject;
             SimpleTreeNode<XsdCacheItem> xsn = Classes.Data.XsdModel.NodeByPath(xtn.Path);
             // Only edits of the title column on rows with a titel attribute are stored. Whether
             // the text is trimmed follows the schema attribute's TrimBlanks flag.
@@ -313,7 +310,7 @@ namespace ObveTro.NET {
                   xtn.Value.attributes[ "titel" ].value = e.Control.Text.Trim();
                }
                else {
-                  xtn.Value.attributes[ "titel" ].value = e.Control.Text.ToString();
+                  xtn.Value.attributes[ "titel" ].value = e.Control.Text;
                }
                Structure.RefreshObject( Structure.SelectedObject );
             }
@@ -324,7 +321,7 @@ namespace ObveTro.NET {
          object   sender ,
          EventArgs e
          ){
-         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) ( object ) Structure.GetSelectedObject();
+         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) Structure.GetSelectedObject();
          SimpleTreeNode<XmlCacheItem> prv = xtn.Prev() ;
          if ( xtn != null && prv != null && xtn.Parent == prv.Parent ) {
             SimpleTreeNode<XmlCacheItem> parent = xtn.Parent;
@@ -339,7 +336,7 @@ namespace ObveTro.NET {
          object   sender ,
          EventArgs e
          ){
-         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) ( object ) Structure.GetSelectedObject();
+         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) Structure.GetSelectedObject();
          SimpleTreeNode<XmlCacheItem> nxt = xtn.Next() ;
          if ( xtn != null && nxt != null && xtn.Parent == nxt.Parent ) {
             SimpleTreeNode<XmlCacheItem> parent = xtn.Parent;
@@ -348,7 +345,7 @@ namespace ObveTro.NET {
          }
       }
 
-      public void ClearnPopupMenu() {
+      public void ClearPopupMenu() {
          addToolStripMenuItem.DropDownItems.Clear();
       }
 
@@ -367,7 +364,7 @@ namespace ObveTro.NET {
       public void DoAddXmlTreeNode(
          string path
          ) {
-         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) ( object ) Structure.GetSelectedObject();
+         SimpleTreeNode<XmlCacheItem> xtn = ( SimpleTreeNode<XmlCacheItem> ) Structure.GetSelectedObject();
          SimpleTreeNode<XsdCacheItem> xsd = Classes.Data.XsdModel.NodeByPath(path);
          if ( xtn != null && xsd != null ) {
             DoAddXmlModelNodes( xsd , xtn );
@@ -469,21 +466,19 @@ namespace ObveTro.NET {
          // Joins the text of every documentation entry on the particle. The result stays null when
          // there is no annotation.
          if ( particle.Annotation != null ) {
-            foreach ( XmlSchemaObject doco in particle.Annotation.Items) {
-               XmlSchemaObject o1 = ( XmlSchemaObject ) doco ;
+            foreach ( XmlSchemaObject o1 in particle.Annotation.Items) {
                if ( o1 is XmlSchemaDocumentation ) {
-                  foreach ( XmlNode xn in ( ( XmlSchemaDocumentation ) ( object ) o1 ).Markup ) {
-                     XmlNode o2 = ( XmlNode ) xn ;
-                     doc += o2.InnerText;
+                  foreach ( XmlNode xn in ( ( XmlSchemaDocumentation ) o1 ).Markup ) {
+                     doc += xn.InnerText;
                   }
                }
             }
          }
          if ( particle is XmlSchemaElement ) {
-            XmlSchemaElement       element = ( XmlSchemaElement ) ( object ) particle;
+            XmlSchemaElement       element = ( XmlSchemaElement ) particle;
             XmlSchemaType          type = element.ElementSchemaType;
             XmlSchemaComplexType   complex = type as XmlSchemaComplexType;
-            XsdAttributes          attributes = new XsdAttributes(); ;
+            XsdAttributes          attributes = new XsdAttributes();
             if ( complex != null && complex.AttributeUses.Count > 0 ) {
                IDictionaryEnumerator enumerator = complex.AttributeUses.GetEnumerator();
                while ( enumerator.MoveNext() ) {
@@ -537,7 +532,7 @@ namespace ObveTro.NET {
                            Debug.Print("Error: Unsupported Type '{0}' in '{1} ({2})'",attribute.SchemaTypeName.Name,element.Name,attribute.Name);
                         }
                         else if ( attribute.SchemaType.Content is XmlSchemaSimpleTypeRestriction ) {
-                           foreach ( XmlSchemaObject xscenum in (  ( XmlSchemaSimpleTypeRestriction ) ( object ) attribute.SchemaType.Content ).Facets) {
+                           foreach ( XmlSchemaObject xscenum in ( ( XmlSchemaSimpleTypeRestriction ) attribute.SchemaType.Content ).Facets) {
                               // Only enumeration facets make a pick list; a restriction by length,
                               // pattern or another facet alone stays a plain string.
                               XmlSchemaEnumerationFacet enumeratie = xscenum as XmlSchemaEnumerationFacet ;
@@ -564,12 +559,10 @@ namespace ObveTro.NET {
 
                   string doc1 = null;
                   if ( attribute.Annotation != null ) {
-                     foreach ( XmlSchemaObject xscdoco1 in attribute.Annotation.Items) {
-                        XmlSchemaObject o1 = ( XmlSchemaObject ) xscdoco1 ;
+                     foreach ( XmlSchemaObject o1 in attribute.Annotation.Items) {
                         if ( o1 is XmlSchemaDocumentation ) {
-                           foreach ( XmlNode xn in ( ( XmlSchemaDocumentation ) ( object ) o1 ).Markup ) {
-                              XmlNode o2 = ( XmlNode ) xn ;
-                              doc1 += o2.InnerText;
+                           foreach ( XmlNode xn in ( ( XmlSchemaDocumentation ) o1 ).Markup ) {
+                              doc1 += xn.InnerText;
                            }
                         }
                      }
@@ -590,7 +583,7 @@ namespace ObveTro.NET {
                // For a member of a choice, the choice's maxOccurs is stored with it. The add menu
                // uses that value to limit the number of choice members under a node. Non-choice
                // elements store 0.
-               XsdCacheItem item = new XsdCacheItem( element.Name , element.MinOccurs , element.MaxOccurs , element.GetHashCode() , element.Parent is XmlSchemaChoice ? ( ( XmlSchemaChoice ) ( object ) element.Parent ).MaxOccurs : 0 , attributes );
+               XsdCacheItem item = new XsdCacheItem( element.Name , element.MinOccurs , element.MaxOccurs , element.GetHashCode() , element.Parent is XmlSchemaChoice ? ( ( XmlSchemaChoice ) element.Parent ).MaxOccurs : 0 , attributes );
                SimpleTreeNode<XsdCacheItem> me = null;
 
                // maak wortel node aan
@@ -712,16 +705,10 @@ namespace ObveTro.NET {
          };
          // The optional column is checked when the schema minimum is 0.
          olvColumn4.AspectGetter = delegate( object x ) {
-            bool state = true;
             if ( x is SimpleTreeNode<XmlCacheItem> ) {
                XsdCacheItem found = Classes.Data.XsdModel.NodeByPath(((SimpleTreeNode<XmlCacheItem>)x).Path).Value;
                if ( found.min == 0 ) {
-                  if ( state == true ) {
-                     return true ;
-                  }
-                  else {
-                     return false ;
-                  }
+                  return true ;
                }
                else
                   return false ;
@@ -746,7 +733,7 @@ namespace ObveTro.NET {
          Classes.Data.XsdModel.Root.Value = null ;
          Classes.Data.XmlModel.Clear();
          Classes.Data.XmlModel.Root.Value = null ;
-         Instance.ClearnPopupMenu();
+         Instance.ClearPopupMenu();
          XmlReaderSettings settings = new XmlReaderSettings();
          // External resolution is turned off on the schema reader, so includes and imports are not
          // fetched while loading.
@@ -763,12 +750,10 @@ namespace ObveTro.NET {
             DoTraverseSchema( xsd );
             // One add-menu entry is made per schema node and tagged with its path. The opening
             // handler later shows or hides these entries.
-            foreach (object o in Classes.Data.XsdModel) {
-               SimpleTreeNode<XsdCacheItem> n1 = (SimpleTreeNode<XsdCacheItem>) o ;
+            foreach (SimpleTreeNode<XsdCacheItem> n1 in Classes.Data.XsdModel) {
                Instance.DoAddMenuItem( n1 );
             }
-            foreach (object o in Classes.Data.XsdModel) {
-               SimpleTreeNode<XsdCacheItem> n1 = (SimpleTreeNode<XsdCacheItem>) o ;
+            foreach (SimpleTreeNode<XsdCacheItem> n1 in Classes.Data.XsdModel) {
                if ( n1 == Classes.Data.XsdModel.Root )
                {
                   // Only the synthetic root is passed here, and the recursion creates it together

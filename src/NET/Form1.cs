@@ -17,7 +17,7 @@ namespace ObveTro.NET {
 
     private static String mruRegKey = "SOFTWARE\\Northwind Academy\\ObveTro";
     private MruStripMenu mruMenu;
-    private string       an;
+    private string       instancePath;
     private CpuUsage     cpu = new CpuUsage();
     private DeserializeDockContent fDeserializeDockContent = null;
 
@@ -66,8 +66,8 @@ namespace ObveTro.NET {
       Debug.WriteLine("ObveTro started");
     }
     private string instance {
-      get { return this.an; }
-      set { this.an = value; }
+      get { return this.instancePath; }
+      set { this.instancePath = value; }
     }
     #region ToolStripMenuItem Event Handlers
     private void BlackBoard_MenuItem_Click(object sender, EventArgs e) {
@@ -215,7 +215,7 @@ namespace ObveTro.NET {
     private void timer1_Tick(object sender, EventArgs e) {
       short usage = this.cpu.GetUsage();
       if(usage >= 0 && usage <= 100)
-        this.toolStripProgressBar1.Value = (int)usage;
+        this.toolStripProgressBar1.Value = usage;
     }
     /// <summary>
     /// Refreshes the View check marks each time the menu opens. ViewOrClose decides between hide
@@ -358,7 +358,7 @@ namespace ObveTro.NET {
     /// The exports read the instance saved last.
     /// </summary>
     private void DoSaveInstance(String instance) {
-      ObveTro.NET.Classes.Data.XmlModel.ToXml(instance, StructureForm.Instance.Model);
+      Data.XmlModel.ToXml(instance, StructureForm.Instance.Model);
       this.instance = instance;
       XmlForm.Instance.Show(dockPanel1);
       XmlForm.Instance.webBrowser1.Url = new Uri("file:///" + instance);
@@ -444,10 +444,10 @@ namespace ObveTro.NET {
     private ToolStripMenuItem saveInstanceToolStripMenuItem;
     private ToolStripSeparator toolStripMenuItem3;
     private ToolStripMenuItem exitToolStripMenuItem;
-    private ToolStripMenuItem toolStripMenuItem4;
+    private ToolStripMenuItem runScriptsToolStripMenuItem;
     private ToolStripMenuItem moodleExportToolStripMenuItem;
     private ToolStripMenuItem blackboardExportToolStripMenuItem;
-    private ToolStripMenuItem testToolStripMenuItem;
+    private ToolStripMenuItem windowToolStripMenuItem;
     private ToolStripMenuItem loadInstanceToolStripMenuItem;
     private OpenFileDialog openInstanceDialog;
     private SaveFileDialog saveInstanceDialog;
@@ -510,7 +510,7 @@ namespace ObveTro.NET {
       this.toolStripMenuItem2 = new ToolStripSeparator();
       this.saveInstanceToolStripMenuItem = new ToolStripMenuItem();
       this.loadInstanceToolStripMenuItem = new ToolStripMenuItem();
-      this.toolStripMenuItem4 = new ToolStripMenuItem();
+      this.runScriptsToolStripMenuItem = new ToolStripMenuItem();
       this.moodleExportToolStripMenuItem = new ToolStripMenuItem();
       this.blackboardExportToolStripMenuItem = new ToolStripMenuItem();
       this.testExportToolStripMenuItem = new ToolStripMenuItem();
@@ -528,7 +528,7 @@ namespace ObveTro.NET {
       this.printPreviewToolStripMenuItem = new ToolStripMenuItem();
       this.logToolStripMenuItem = new ToolStripMenuItem();
       this.xsdToolStripMenuItem = new ToolStripMenuItem();
-      this.testToolStripMenuItem = new ToolStripMenuItem();
+      this.windowToolStripMenuItem = new ToolStripMenuItem();
       this.saveLayoutToolStripMenuItem = new ToolStripMenuItem();
       this.restoreLayoutToolStripMenuItem = new ToolStripMenuItem();
       this.tESTToolStripMenuItem1 = new ToolStripMenuItem();
@@ -580,7 +580,7 @@ namespace ObveTro.NET {
       this.menuStrip1.Items.AddRange(new ToolStripItem[] {
             this.menuFile,
             this.viewToolStripMenuItem,
-            this.testToolStripMenuItem,
+            this.windowToolStripMenuItem,
             this.tESTToolStripMenuItem1,
             this.toolsToolStripMenuItem});
       this.menuStrip1.Location = new Point(0, 0);
@@ -596,7 +596,7 @@ namespace ObveTro.NET {
             this.toolStripMenuItem2,
             this.saveInstanceToolStripMenuItem,
             this.loadInstanceToolStripMenuItem,
-            this.toolStripMenuItem4,
+            this.runScriptsToolStripMenuItem,
             this.toolStripMenuItem3,
             this.exitToolStripMenuItem,
             this.toolStripMenuItem1,
@@ -633,15 +633,15 @@ namespace ObveTro.NET {
       this.loadInstanceToolStripMenuItem.Text = "Load Instance";
       this.loadInstanceToolStripMenuItem.Click += new EventHandler(this.loadInstanceToolStripMenuItem_Click);
       // 
-      // toolStripMenuItem4
+      // runScriptsToolStripMenuItem
       // 
-      this.toolStripMenuItem4.DropDownItems.AddRange(new ToolStripItem[] {
+      this.runScriptsToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
             this.moodleExportToolStripMenuItem,
             this.blackboardExportToolStripMenuItem,
             this.testExportToolStripMenuItem});
-      this.toolStripMenuItem4.Name = "toolStripMenuItem4";
-      this.toolStripMenuItem4.Size = new Size(154, 22);
-      this.toolStripMenuItem4.Text = "Run Scripts";
+      this.runScriptsToolStripMenuItem.Name = "runScriptsToolStripMenuItem";
+      this.runScriptsToolStripMenuItem.Size = new Size(154, 22);
+      this.runScriptsToolStripMenuItem.Text = "Run Scripts";
       // 
       // moodleExportToolStripMenuItem
       // 
@@ -770,14 +770,14 @@ namespace ObveTro.NET {
       this.xsdToolStripMenuItem.Text = "Xsd";
       this.xsdToolStripMenuItem.Click += new EventHandler(this.xsdToolStripMenuItem_Click);
       // 
-      // testToolStripMenuItem
+      // windowToolStripMenuItem
       // 
-      this.testToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+      this.windowToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
             this.saveLayoutToolStripMenuItem,
             this.restoreLayoutToolStripMenuItem});
-      this.testToolStripMenuItem.Name = "testToolStripMenuItem";
-      this.testToolStripMenuItem.Size = new Size(57, 20);
-      this.testToolStripMenuItem.Text = "Window";
+      this.windowToolStripMenuItem.Name = "windowToolStripMenuItem";
+      this.windowToolStripMenuItem.Size = new Size(57, 20);
+      this.windowToolStripMenuItem.Text = "Window";
       // 
       // saveLayoutToolStripMenuItem
       // 

@@ -166,7 +166,7 @@ namespace ObveTro.NET {
             this.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.Name = "StructureForm";
             this.Text = "Structure";
-            this.Load += new System.EventHandler(this.TreeForm_Load);
+            this.Load += new System.EventHandler(this.StructureForm_Load);
             this.DockStateChanged += new System.EventHandler(this.StructureForm_DockStateChanged);
             this.contextMenuStrip1.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.treeListView1)).EndInit();

@@ -94,7 +94,7 @@ namespace ObveTro.NET {
          }
       }
 
-      private void TreeForm_Load(
+      private void StructureForm_Load(
           object sender ,
           EventArgs e
           ) {

@@ -80,7 +80,7 @@ namespace ObveTro.NET
         /// DockState.Unknown is the only state that triggers Blank; docking, floating and hiding
         /// keep the current tree.
         /// </summary>
-        private void StructureForm_DockStateChanged(object sender, EventArgs e)
+        private void XsdForm_DockStateChanged(object sender, EventArgs e)
         {
             if (DockState == DockState.Unknown)
             {
@@ -88,7 +88,7 @@ namespace ObveTro.NET
             }
         }
 
-        private void TreeForm_Load(object sender, EventArgs e)
+        private void XsdForm_Load(object sender, EventArgs e)
         {
             if (MdiParent != null)
             {
@@ -382,8 +382,8 @@ namespace ObveTro.NET
         	this.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
         	this.Name = "XsdForm";
         	this.Text = "XML Schema";
-        	this.Load += new System.EventHandler(this.TreeForm_Load);
-        	this.DockStateChanged += new System.EventHandler(this.StructureForm_DockStateChanged);
+        	this.Load += new System.EventHandler(this.XsdForm_Load);
+        	this.DockStateChanged += new System.EventHandler(this.XsdForm_DockStateChanged);
         	this.contextMenuStrip1.ResumeLayout(false);
         	((System.ComponentModel.ISupportInitialize)(this.treeListView1)).EndInit();
         	this.ResumeLayout(false);

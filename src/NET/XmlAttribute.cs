@@ -124,13 +124,13 @@ namespace ObveTro.NET
         {
             // A blank or whitespace-only value skips the editor switch and shows as an empty
             // string, so a placeholder label appears only when there is content.
-            if (this.value.ToString().Trim() != "")
+            if (this.value.Trim() != "")
                 switch (editor)
                 {
                     case XsdAttributeEditor.ArrayofString:
                         return "{lijst}";
                     case XsdAttributeEditor.Auto:
-                        return this.value.ToString().Trim();
+                        return this.value.Trim();
                     case XsdAttributeEditor.Enumeration:
                         return "{selectie}";
                     case XsdAttributeEditor.Filename:
@@ -144,12 +144,12 @@ namespace ObveTro.NET
                         if (this.value.Contains("\r"))
                             return "{tekst}";
                         else
-                            return this.value.ToString().Trim();
+                            return this.value.Trim();
                     default:
-                        return this.value.ToString().Trim();
+                        return this.value.Trim();
                 }
             else
-                return this.value.ToString().Trim();
+                return this.value.Trim();
         }
     }
 }

@@ -408,7 +408,7 @@ namespace ObveTro.NET
 			xmltitle.AppendChild(xml.CreateTextNode(title));
 			item.AppendChild(xmltitle);
 
-			// 05 Including resource in Manifest
+			// Including resource in Manifest
 			XmlNode resources = xml.DocumentElement.SelectSingleNode("/manifest/resources");
 			XmlNode resource = resources.AppendChild(xml.CreateElement("resource"));
 			att = xml.CreateAttribute("bb:file");
@@ -468,7 +468,7 @@ namespace ObveTro.NET
 			xmltitle.AppendChild(xml.CreateTextNode(title));
 			item.AppendChild(xmltitle);
 
-			// 05 Including resource in Manifest
+			// Including resource in Manifest
 			XmlNode resources = xml.DocumentElement.SelectSingleNode("/manifest/resources");
 			XmlNode resource = resources.AppendChild(xml.CreateElement("resource"));
 			att = xml.CreateAttribute("bb:file");
@@ -658,20 +658,18 @@ namespace ObveTro.NET
 
 		private static void CreateBlackBoardHeader() {
 			XmlDeclaration xmldecl = xml.CreateXmlDeclaration("1.0", "utf-8", null);
-			// BLOCK 1	02 : Forming Manifest definition "man00001"
+			// Forming Manifest definition "man00001"
 			XmlElement manifestroot = xml.CreateElement("bb:manifest");
 			manifestroot.SetAttribute("identifier", "man00001");
 			manifestroot.SetAttribute("xmlns:bb", bbnsURI);
 			xml.AppendChild(manifestroot);
 
-			// BLOCK 2
 			XmlNode xmlOrganizations = manifestroot.AppendChild(xml.CreateElement("organizations"));
 			XmlAttribute organizations__default = xml.CreateAttribute("bb:default");
 			// Must equal the bb:identifier given to the organization below.
 			organizations__default.Value = "toc00001";
 			xmlOrganizations.Attributes.Append(organizations__default);
 
-			// BLOCK 3
 			string TOCOrganization_identifier = "toc00001";
 			XmlNode xmlTOC = xmlOrganizations.AppendChild(xml.CreateElement("organization"));
 			XmlAttribute toc__identifier = xml.CreateAttribute("bb:identifier");
@@ -698,7 +696,6 @@ namespace ObveTro.NET
 			xmlTitle.AppendChild(xml.CreateTextNode("COURSE_DEFAULT.Announcements.APPLICATION.label"));
 			xmlItem.AppendChild(xmlTitle);
 
-			// BLOCK 4
 			XmlNode xmlResources = manifestroot.AppendChild(xml.CreateElement("resources"));
 			XmlNode xmlResource = xmlResources.AppendChild(xml.CreateElement("resource"));
 
